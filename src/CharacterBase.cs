@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>On each soldier.</summary>
+public class CharacterBase : MonoBehaviour
+{
+	public bool isMoving;
+}

@@ -1,0 +1,5 @@
+/// <summary>The player's telemetry consent.</summary>
+public static class ZalrizoStuff
+{
+	public static bool telemeryAllowed = true;
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class DebriefTests : GameTest
+{
+	/// <summary>Picks a level on the map, makes up the squad and starts the level, as a player does.</summary>
+	void StartLevel(int level, string tap)
+	{
+		Run("load MainMenuNew");
+		MenuProperties.campaignProgress = level;
+		Run("send TopBar SetState MapScreen", "tap " + tap, "send TopBar SetState SquadScreen",
+			"send TopBar SetState Loading", "wait 1");
+		Assert.Equal("Level" + level, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SuccessCreditsTheTotalMovesProgressPastTheSeparatorSavesAndForwardsToTheChapterIntro()
+	{
+		StartLevel(7, "720 570");
+		Run("set LevelStatics.isMissionPlayedSuccessfully true", "set LevelStatics.levelStars 2",
+			"set LevelStatics.successfulPrimaryMissionCount 1", "spawn Debrief");
+
+		int total = GameSettings.GetCommandPointsValue(CommandPoints.CommandPointsType.PrimaryMission) + GameSettings.firstTimeBonus + GameSettings.camoCommandPointsBonusValue;
+		Assert.Equal(GameSettings.startCommandPoints + total, CommandPoints.GetCommandPoints());
+		Assert.Equal(9, MenuProperties.campaignProgress);
+		Assert.Equal(9, MenuProperties.nextLevel);
+		Assert.Equal(2, MenuProperties.levelStars[6]);
+
+		CommandPoints.SetCommandPoints(0);
+		SaveSystem.Load();
+		Assert.Equal(GameSettings.startCommandPoints + total, CommandPoints.GetCommandPoints());
+
+		Run("wait 10");
+		Assert.Equal(Functions.GetSpaceToCPAmount(total.ToString()), Text("Debrief(Clone)/FG/MissionTotalScoreText"));
+		Run("send Debrief(Clone)/FG/ButtonForward ForwardButtonClicked", "wait 1");
+		Assert.Equal("chapter2_intro", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ResurrectTakesMedalsOrOffersTheMedalsPage()
+	{
+		StartLevel(1, "60 570");
+		SoldierStorage.SoldierData first = SoldierStorage.activeSoldiers[0];
+		SoldierStorage.SoldierData second = SoldierStorage.activeSoldiers[1];
+		first.isDead = true;
+		second.isDead = true;
+		Run("spawn Debrief", "wait 1");
+		Assert.Contains(first, SoldierStorage.evacuatedSoldiers);
+
+		Run("send Debrief(Clone)/FG/Soldier1Bar/ButtonResurrect Resurrect1", "send Popup/RightButton RightButton");
+		Assert.Equal(GameSettings.startDogTags - GameSettings.resurrectionPriceInMedals, DogTags.GetDogTags());
+		Assert.Contains(first, SoldierStorage.livingSoldiers);
+		Assert.False(first.isDead);
+
+		DogTags.SetDogTags(GameSettings.resurrectionPriceInMedals - 1);
+		Run("send Debrief(Clone)/FG/Soldier2Bar/ButtonResurrect Resurrect2", "send Popup/RightButton RightButton");
+		Assert.Equal(TextManager.GetText("NOT_ENOUGH_MEDALS_TOPIC"), PopupHeader());
+		Assert.Equal(GameSettings.resurrectionPriceInMedals - 1, DogTags.GetDogTags());
+		Assert.Contains(second, SoldierStorage.evacuatedSoldiers);
+
+		Run("send Popup/RightButton RightButton", "wait 1");
+		Assert.True(Object.FindObjectOfType<RealMoneyMenuNew>() != null);
+		Assert.Equal(RealMoneyMenuNew.RealMoneyState.MedalsPage, MenuProperties.realMoneyPageToShow);
+	}
+}

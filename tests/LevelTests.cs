@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests : GameTest
+{
+	[Fact]
+	public void BuyingSpendsThePriceAndAPurchasePastTheBalanceSpendsNothing()
+	{
+		Assert.True(UseCommandPoints.buyItem(ItemBase.ItemName.Grenade, true));
+		Assert.Equal(GameSettings.startCommandPoints - UseCommandPoints.getPrice(ItemBase.ItemName.Grenade), CommandPoints.GetCommandPoints());
+
+		CommandPoints.SetCommandPoints(100);
+		Assert.False(UseCommandPoints.buyItem(ItemBase.ItemName.Grenade, true));
+		Assert.Equal(100, CommandPoints.GetCommandPoints());
+	}
+
+	[Fact]
+	public void DropsLandAboveTheSoldierCarryTheCartAndStopWhileDisabled()
+	{
+		Run("load Level1");
+		Airsupport airsupport = Find<Airsupport>("Features");
+		Vector3 soldier = GameObject.FindGameObjectWithTag("Soldier").transform.position;
+
+		airsupport.CallBazookaDrop(false, Vector3.zero, 0);
+		Assert.Equal(soldier + new Vector3(0, GameSettings.airDropYValue, 0), Object.FindObjectOfType<Airdrop>().transform.position);
+
+		Dictionary<ItemBase.ItemName, int> cart = new Dictionary<ItemBase.ItemName, int> { { ItemBase.ItemName.Grenade, 2 } };
+		airsupport.CallCombinationDrop(cart);
+		Assert.Same(cart, Object.FindObjectOfType<AirdropItem>().shoppingCart);
+		Assert.Equal(2, PlayerPurchasedStuff.GetAmount(ItemBase.ItemName.Grenade));
+
+		airsupport.DisableAirsupport();
+		airsupport.CallGranadeDrop(false, Vector3.zero, 0);
+		Assert.Equal(2, Engine.Roots.Count(root => root.GetComponent<Airdrop>() != null));
+	}
+
+	[Fact]
+	public void HqStoreBuysTheCartAsOneDropAndRefusesOverLimitsAndBalance()
+	{
+		Run("load Level1", "send InGameButtons ChangeStateTo Store", "wait 1",
+			"send InGameButtons/InGameMenu/GrenadeButton SelectItem Grenade",
+			"send InGameButtons/InGameMenu/GrenadeButton SelectItem Grenade",
+			"send InGameButtons/InGameMenu/MedipackButton SelectItem Medipack");
+		Assert.Equal("650", Text("InGameButtons/InGameMenu/TotalPriceText"));
+
+		Run("send InGameButtons/InGameMenu/MedipackButton SelectItem Medipack");
+		Assert.Equal(TextManager.GetText("INGAME_SHOP_SORRY"), PopupHeader());
+		Assert.Equal("1", Text("InGameButtons/InGameMenu/MedipackButton/MedipackNumberText"));
+
+		Run("send InGameButtons/InGameMenu/BuyButton BuySelectedItem");
+		Assert.Equal(GameSettings.startCommandPoints - 650, CommandPoints.GetCommandPoints());
+		AirdropItem drop = Object.FindObjectOfType<AirdropItem>();
+		Assert.Equal(2, drop.shoppingCart[ItemBase.ItemName.Grenade]);
+		Assert.Equal(1, drop.shoppingCart[ItemBase.ItemName.Medipack]);
+		Assert.Equal(InGameButtonsNew.InGameButtonState.ButtonsOnly, Find<InGameButtonsNew>("InGameButtons").GetState());
+
+		CommandPoints.SetCommandPoints(100);
+		Run("send InGameButtons ChangeStateTo Store", "wait 1", "send InGameButtons/InGameMenu/GrenadeButton SelectItem Grenade");
+		Assert.Equal(TextManager.GetText("POPUP_NO_CP_TITLE"), PopupHeader());
+		Assert.Equal("0", Text("InGameButtons/InGameMenu/GrenadeButton/GrenadeNumberText"));
+	}
+
+	[Fact]
+	public void IntelPackIsOneACartThenSoldOutUntilRestock()
+	{
+		CommandPoints.SetCommandPoints(100000);
+		Run("load Level1", "send InGameButtons ChangeStateTo Store", "wait 1",
+			"send InGameButtons/InGameMenu/IntelpackButton SelectItem Intelpack",
+			"send InGameButtons/InGameMenu/IntelpackButton SelectItem Intelpack");
+		Assert.Equal("1", Text("InGameButtons/InGameMenu/IntelpackButton/IntelpackNumberText"));
+		Assert.Single(Popups());
+
+		Run("send InGameButtons/InGameMenu/BuyButton BuySelectedItem", "send InGameButtons ChangeStateTo Store", "wait 1",
+			"send InGameButtons/InGameMenu/IntelpackButton SelectItem Intelpack");
+		Assert.True(Find<Map>("Features").showAllEnemies);
+		Assert.Equal("0", Text("InGameButtons/InGameMenu/IntelpackButton/IntelpackNumberText"));
+		Assert.Equal(2, Popups().Length);
+
+		ShopInventory.Restock();
+		Run("send InGameButtons/InGameMenu/IntelpackButton SelectItem Intelpack");
+		Assert.Equal("1", Text("InGameButtons/InGameMenu/IntelpackButton/IntelpackNumberText"));
+	}
+
+	[Fact]
+	public void ParatroopersAreAllowedOnlyBelowTheMaximumSquad()
+	{
+		CommandPoints.SetCommandPoints(100000);
+		Run("load Level1", "send InGameButtons ChangeStateTo Store", "wait 1");
+		for (int i = 0; i < 3; i++)
+		{
+			Run("send InGameButtons/InGameMenu/ParatrooperButton SelectItem Paratrooper");
+		}
+		Assert.Equal((GameSettings.maxSoldierCount - 3).ToString(), Text("InGameButtons/InGameMenu/ParatrooperButton/ParatrooperNumberText"));
+		Assert.Equal(TextManager.GetText("INGAME_SHOP_SORRY_PARATROOPER"), Popups().Last().transform.Find("BodyText").GetComponent<SpriteText>().Text);
+
+		Run("send InGameButtons/InGameMenu/BuyButton BuySelectedItem");
+		Assert.Equal(GameSettings.maxSoldierCount, GameObject.FindGameObjectsWithTag("Soldier").Length);
+	}
+}
