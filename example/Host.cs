@@ -14,7 +14,7 @@ public static class Host
 {
 	static readonly Dictionary<string, string> usage = new Dictionary<string, string>
 	{
-		{ "load", "load SCENE" }, { "wait", "wait SECONDS" }, { "send", "send PATH METHOD [ARG]" }, { "tap", "tap X Y" },
+		{ "load", "load SCENE" }, { "wait", "wait SECONDS" }, { "send", "send PATH METHOD [ARGS]" }, { "tap", "tap X Y" },
 		{ "gui", "gui LABEL" }, { "set", "set Type.member VALUE" }, { "call", "call Type.Method [ARGS]" },
 		{ "spawn", "spawn PREFAB" }, { "show", "show" }, { "quit", "quit" }
 	};
@@ -49,7 +49,7 @@ public static class Host
 					Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 					break;
 				case "send":
-					Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null, output);
+					Send(words[1], words[2], words.Skip(3).ToArray(), output);
 					break;
 				case "tap":
 					Engine.Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
@@ -92,7 +92,7 @@ public static class Host
 	}
 
 	/// <summary>A press on the object at PATH: METHOD on the first script of it or its parents that has it, then one frame.</summary>
-	static void Send(string path, string method, string arg, TextWriter output)
+	static void Send(string path, string method, string[] args, TextWriter output)
 	{
 		GameObject target = Find(path);
 		if (target == null)
@@ -106,15 +106,14 @@ public static class Host
 			output.WriteLine("refused: " + path + " is " + (target.activeInHierarchy ? "disabled" : "inactive"));
 			return;
 		}
-		int count = arg == null ? 0 : 1;
 		for (Transform t = target.transform; t != null; t = t.parent)
 		{
 			foreach (MonoBehaviour script in t.gameObject.GetComponentsInChildren<MonoBehaviour>().Where(script => script.transform == t))
 			{
-				MethodInfo info = script.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == count);
+				MethodInfo info = script.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
 				if (info != null)
 				{
-					object result = info.Invoke(script, arg == null ? null : new[] { ConvertTo(arg, info.GetParameters()[0].ParameterType) });
+					object result = info.Invoke(script, Arguments(info, args));
 					Print(info, result, output);
 					Engine.Frame();
 					return;
@@ -215,8 +214,12 @@ public static class Host
 			output.WriteLine("no method: " + path);
 			return;
 		}
-		object[] values = method.GetParameters().Select((p, i) => ConvertTo(args[i], p.ParameterType)).ToArray();
-		Print(method, method.Invoke(null, values), output);
+		Print(method, method.Invoke(null, Arguments(method, args)), output);
+	}
+
+	static object[] Arguments(MethodInfo method, string[] args)
+	{
+		return method.GetParameters().Select((p, i) => ConvertTo(args[i], p.ParameterType)).ToArray();
 	}
 
 	static void Print(MethodInfo method, object result, TextWriter output)
@@ -240,6 +243,11 @@ public static class Host
 		{
 			return Enum.Parse(type, text, true);
 		}
+		if (type == typeof(Vector3))
+		{
+			float[] xyz = text.Split(',').Select(part => float.Parse(part, CultureInfo.InvariantCulture)).ToArray();
+			return new Vector3(xyz[0], xyz[1], xyz[2]);
+		}
 		return type == typeof(string) ? text : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
@@ -256,7 +264,7 @@ public static class Host
 		return System.Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The scene's name, its visible texts by path, popups, OnGUI buttons, CP and medals.</summary>
+	/// <summary>The scene's name, its visible texts by path, popups, copied objects, OnGUI buttons, CP and medals.</summary>
 	static void Show(TextWriter output)
 	{
 		output.WriteLine("scene: " + Application.loadedLevelName);
@@ -274,6 +282,10 @@ public static class Host
 					output.WriteLine("  Popup/" + button + ": " + Text(popup.transform.Find(button + "/Label")));
 				}
 			}
+		}
+		foreach (GameObject copy in Engine.Roots.Where(root => root.name.EndsWith("(Clone)")))
+		{
+			output.WriteLine("object: " + copy.name + " at " + copy.transform.position);
 		}
 		if (Engine.guiButtons.Count > 0)
 		{
