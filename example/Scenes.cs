@@ -16,6 +16,7 @@ public static class Scenes
 		Engine.RegisterPrefab("options/OptionsPrefab", () => Panel("OptionsPrefab", typeof(OptionsLogic)));
 		Engine.RegisterPrefab("options/OptionsLitePrefab", () => Panel("OptionsLitePrefab", typeof(OptionsLiteLogic)));
 		Engine.RegisterPrefab("RealMoney/RealMoneyMenuNew", RealMoneyMenu);
+		Engine.RegisterPrefab("RealMoney/RealMoneyMenuNewLow", RealMoneyMenu);
 		Engine.RegisterPrefab("Debrief", Debrief);
 		foreach (string drop in new[] { "Bazooka", "Grenade", "Medpack", "AirStrike", "SpeedBoost" })
 		{

@@ -4,12 +4,6 @@ using Xunit;
 
 public class AchievementTests : GameTest
 {
-	public AchievementTests()
-	{
-		AchievementAgent.acceptedSocialGameLogin = false;
-		AchievementAgent.declinedSocialGameLogin = false;
-	}
-
 	void SignInThroughThePrompt()
 	{
 		AchievementAgent.Init();

@@ -98,4 +98,31 @@ public class LevelTests : GameTest
 		Run("send InGameButtons/InGameMenu/BuyButton BuySelectedItem");
 		Assert.Equal(GameSettings.maxSoldierCount, GameObject.FindGameObjectsWithTag("Soldier").Length);
 	}
+
+	[Fact]
+	public void BootCampOpensTheBazookaWithItsTutorialStepAndDriveMissionsLockTheStore()
+	{
+		Run("load BootCamp", "send InGameButtons ChangeStateTo Store", "wait 1", "send InGameButtons/InGameMenu/BazookaButton SelectItem Bazooka");
+		Assert.Contains("refused", output.ToString());
+		Assert.True(GameObject.Find("InGameButtons/InGameMenu/TopBar/RealMoneyButtonParent/RealMoneyButton") == null);
+
+		Run("send LevelEnd NextTask", "send InGameButtons/InGameMenu/BazookaButton SelectItem Bazooka", "send InGameButtons/InGameMenu/BuyButton BuySelectedItem");
+		Assert.Equal(BootCamp.TutorialTasks.CloseStore, Find<BootCamp>("LevelEnd").GetTutorialTask());
+
+		Run("load Level4");
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, Find<UIActionBtn>("InGameButtons/InGameMenu/BuyButton").controlState);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, Find<UIActionBtn>("InGameButtons/InGameMenu/GrenadeButton").controlState);
+	}
+
+	[Fact]
+	public void AbortReturnsTheSquadToTheLivingAndTheMenu()
+	{
+		Run("load MainMenuNew", "send TopBar SetState SquadScreen", "send TopBar SetState Loading", "wait 1");
+		Assert.Empty(SoldierStorage.livingSoldiers);
+
+		Run("send InGameButtons/InGameMenu/AbortButton ShowAbortDialog", "send Popup/RightButton RightButton", "wait 1");
+		Assert.Equal(GameSettings.mainMenuSceneName, Application.loadedLevelName);
+		Assert.Equal(3, SoldierStorage.livingSoldiers.Count);
+		Assert.Null(SoldierStorage.activeSoldiers);
+	}
 }

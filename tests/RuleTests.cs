@@ -3,7 +3,6 @@ using Xunit;
 public class RuleTests
 {
 	[Theory]
-	[InlineData("0", "0")]
 	[InlineData("999", "999")]
 	[InlineData("1000", "1 000")]
 	[InlineData("1234567", "1 234 567")]

@@ -38,4 +38,15 @@ public class StoreTests : GameTest
 		Assert.Equal(GameSettings.startCommandPoints + GameSettings.realMoneyMenuCommandPoints1, CommandPoints.GetCommandPoints());
 		Assert.Equal("7 000", Text(Store + "/CpCount"));
 	}
+
+	[Fact]
+	public void PaidPermanentItemIsOwnedAndMarkedBought()
+	{
+		SoomlaStore.SetAnswerPaid(true);
+		Run("load MainMenuNew", "send TopBar/ShopButton ShopButton", "wait 1",
+			"send " + Store + "/SpecialsPage/List/Mover/ItemContainer4 StartPurchase CPx2", "wait 2");
+		Assert.True(PlayerInventory.DoesPlayerHave(ItemBase.ItemName.CPx2));
+		Assert.True(GameObject.Find(Store + "/SpecialsPage/List/Mover/ItemContainer4/CpDoublePurchasedSpecialsPage").GetComponent<Renderer>().enabled);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, Find<UIActionBtn>(Store + "/SpecialsPage/List/Mover/ItemContainer4").controlState);
+	}
 }
