@@ -230,11 +230,11 @@ public static class Host
 		}
 	}
 
+	/// <summary>The game's own types; the stand-ins' switches and the owned paid items are not the host's to set.</summary>
 	static Type FindType(string name)
 	{
-		return new[] { typeof(MenuProperties).Assembly, typeof(Engine).Assembly }
-			.SelectMany(assembly => assembly.GetTypes())
-			.FirstOrDefault(type => type.Name == name || type.FullName == name);
+		return typeof(MenuProperties).Assembly.GetTypes()
+			.FirstOrDefault(type => (type.Name == name || type.FullName == name) && type != typeof(PlayerInventory));
 	}
 
 	static object ConvertTo(string text, Type type)
