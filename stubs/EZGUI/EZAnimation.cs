@@ -6,16 +6,13 @@ public abstract class EZAnimation : MonoBehaviour
 {
 	public enum ANIM_MODE
 	{
-		To,
-		By,
 		FromTo
 	}
 
 	public enum EASING_TYPE
 	{
 		Linear,
-		ExpoEaseIn,
-		ExpoEaseOut
+		ExpoEaseIn
 	}
 
 	public delegate float Interpolator(float time, float start, float delta, float duration);
@@ -28,8 +25,6 @@ public abstract class EZAnimation : MonoBehaviour
 		{
 			case EASING_TYPE.ExpoEaseIn:
 				return ExpoEaseIn;
-			case EASING_TYPE.ExpoEaseOut:
-				return ExpoEaseOut;
 			default:
 				return Linear;
 		}
@@ -45,11 +40,6 @@ public abstract class EZAnimation : MonoBehaviour
 		return time <= 0f ? start : start + delta * Pow2(10f * (time / duration - 1f));
 	}
 
-	private static float ExpoEaseOut(float time, float start, float delta, float duration)
-	{
-		return time >= duration ? start + delta : start + delta * (1f - Pow2(-10f * time / duration));
-	}
-
 	private static float Pow2(float exponent)
 	{
 		return (float)System.Math.Pow(2.0, exponent);
@@ -60,7 +50,6 @@ public abstract class EZAnimation : MonoBehaviour
 public class FadeSprite : EZAnimation
 {
 	private UIActionBtn sprite;
-	private ANIM_MODE mode;
 	private Color begin;
 	private Color dest;
 	private Interpolator interpolator;
@@ -74,7 +63,6 @@ public class FadeSprite : EZAnimation
 	{
 		FadeSprite fade = sprite.gameObject.AddComponent<FadeSprite>();
 		fade.sprite = sprite;
-		fade.mode = mode;
 		fade.begin = begin;
 		fade.dest = dest;
 		fade.interpolator = interp;
@@ -94,16 +82,7 @@ public class FadeSprite : EZAnimation
 		}
 		if (!started)
 		{
-			// To and By start from the sprite's colour when the fade begins; By adds dest to it.
 			started = true;
-			if (mode != ANIM_MODE.FromTo)
-			{
-				begin = sprite.Color;
-			}
-			if (mode == ANIM_MODE.By)
-			{
-				dest = new Color(begin.r + dest.r, begin.g + dest.g, begin.b + dest.b, begin.a + dest.a);
-			}
 			startDelegate?.Invoke(this);
 		}
 		if (elapsed >= duration)

@@ -57,11 +57,6 @@ public class MonoBehaviour : Behaviour
 		return method == null ? null : StartCoroutine(Engine.Call(this, method, null) as IEnumerator);
 	}
 
-	public void StopAllCoroutines()
-	{
-		Engine.StopCoroutines(this);
-	}
-
 	public void InvokeRepeating(string methodName, float delay, float rate)
 	{
 		Engine.AddInvoke(this, methodName, delay, rate, true);
@@ -70,10 +65,5 @@ public class MonoBehaviour : Behaviour
 	public void Invoke(string methodName, float delay)
 	{
 		Engine.AddInvoke(this, methodName, delay, 0f, false);
-	}
-
-	public void CancelInvoke()
-	{
-		Engine.CancelInvokes(this);
 	}
 }

@@ -330,17 +330,6 @@ public static class Engine
 		return c;
 	}
 
-	internal static void StopCoroutines(MonoBehaviour owner)
-	{
-		foreach (Coroutine c in coroutines)
-		{
-			if (c.owner == owner)
-			{
-				c.done = true;
-			}
-		}
-	}
-
 	/// <summary>Runs the routine to its next yield and records what it waits for.</summary>
 	static void Step(Coroutine c)
 	{
@@ -410,17 +399,6 @@ public static class Engine
 	internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate, bool repeat)
 	{
 		invokes.Add(new Invocation { owner = owner, method = method, next = clock + delay, rate = rate, repeat = repeat });
-	}
-
-	internal static void CancelInvokes(MonoBehaviour owner)
-	{
-		foreach (Invocation i in invokes)
-		{
-			if (i.owner == owner)
-			{
-				i.cancelled = true;
-			}
-		}
 	}
 
 	/// <summary>Calls each due invoke; a repeating one as often as its rate fits into the time passed.</summary>

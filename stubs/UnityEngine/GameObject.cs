@@ -37,8 +37,6 @@ public class GameObject : Object
 		set => activeFlag = value;
 	}
 
-	public bool activeSelf => activeFlag;
-
 	public bool activeInHierarchy => activeFlag && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
 
 	public void SetActive(bool value)

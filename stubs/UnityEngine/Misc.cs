@@ -105,11 +105,6 @@ public static class Debug
 		Console.WriteLine(message);
 	}
 
-	public static void LogWarning(object message)
-	{
-		Console.WriteLine(message);
-	}
-
 	public static void LogError(object message)
 	{
 		Console.WriteLine("Error: " + message);
@@ -140,11 +135,7 @@ public static class Input
 
 	public static Vector3 mousePosition { get; internal set; }
 
-	public static int touchCount => down ? 1 : 0;
-
 	public static bool GetMouseButtonDown(int button) => button == 0 && down;
-
-	public static bool GetMouseButton(int button) => button == 0 && down;
 }
 
 public sealed class WaitForSeconds

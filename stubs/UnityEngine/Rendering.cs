@@ -30,16 +30,6 @@ public class Renderer : Component
 			ownsMaterial = false;
 		}
 	}
-
-	public Material sharedMaterial
-	{
-		get => shared;
-		set
-		{
-			shared = value;
-			ownsMaterial = false;
-		}
-	}
 }
 
 public class Material : Object

@@ -9,17 +9,12 @@ public class iTween : MonoBehaviour
 	public enum EaseType
 	{
 		linear,
-		easeInSine,
-		easeOutSine,
-		easeInOutSine,
-		easeInQuad,
-		easeOutQuad
+		easeInSine
 	}
 
 	public enum LoopType
 	{
 		none,
-		loop,
 		pingPong
 	}
 
@@ -87,15 +82,7 @@ public class iTween : MonoBehaviour
 		tween.time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
 		tween.beginTime = Time.time + (args.ContainsKey("delay") ? Convert.ToSingle(args["delay"]) : 0f);
 		tween.isLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
-		object loop = args["looptype"];
-		if (loop is string)
-		{
-			tween.loopType = (LoopType)Enum.Parse(typeof(LoopType), (string)loop, true);
-		}
-		else if (loop != null)
-		{
-			tween.loopType = (LoopType)loop;
-		}
+		tween.loopType = args.ContainsKey("looptype") ? (LoopType)args["looptype"] : LoopType.none;
 	}
 
 	private void Update()
@@ -123,16 +110,10 @@ public class iTween : MonoBehaviour
 			Destroy(this);
 			return;
 		}
+		// Ping-pong: the same way back, and again, for ever.
 		beginTime += time * (float)Math.Floor(t);
-		if (loopType == LoopType.pingPong)
-		{
-			(fromVector, toVector) = (toVector, fromVector);
-			(fromColor, toColor) = (toColor, fromColor);
-		}
-		else
-		{
-			Apply(0f);
-		}
+		(fromVector, toVector) = (toVector, fromVector);
+		(fromColor, toColor) = (toColor, fromColor);
 	}
 
 	private void CaptureStart()
