@@ -49,53 +49,29 @@ public static class IAPagent
 	private static void OnMarketPurchase(string productId)
 	{
 		ShopItem item = ShopInventory.GetRealMoneyItems().First(realMoneyItem => realMoneyItem.GetDLClink() == productId);
-		switch (item.GetItemName())
+		ItemBase.ItemName name = item.GetItemName();
+		if (name >= ItemBase.ItemName.CpPackage1 && name <= ItemBase.ItemName.CpPackage5)
 		{
-			case ItemBase.ItemName.CpPackage1:
-				CommandPoints.AddCommandPoints(GameSettings.realMoneyMenuCommandPoints1);
-				break;
-			case ItemBase.ItemName.CpPackage2:
-				CommandPoints.AddCommandPoints(GameSettings.realMoneyMenuCommandPoints2);
-				break;
-			case ItemBase.ItemName.CpPackage3:
-				CommandPoints.AddCommandPoints(GameSettings.realMoneyMenuCommandPoints3);
-				break;
-			case ItemBase.ItemName.CpPackage4:
-				CommandPoints.AddCommandPoints(GameSettings.realMoneyMenuCommandPoints4);
-				break;
-			case ItemBase.ItemName.CpPackage5:
-				CommandPoints.AddCommandPoints(GameSettings.realMoneyMenuCommandPoints5);
-				break;
-			case ItemBase.ItemName.MedalsPackage1:
-				DogTags.AddDogTags(GameSettings.realMoneyMenuMedals1);
-				break;
-			case ItemBase.ItemName.MedalsPackage2:
-				DogTags.AddDogTags(GameSettings.realMoneyMenuMedals2);
-				break;
-			case ItemBase.ItemName.MedalsPackage3:
-				DogTags.AddDogTags(GameSettings.realMoneyMenuMedals3);
-				break;
-			case ItemBase.ItemName.MedalsPackage4:
-				DogTags.AddDogTags(GameSettings.realMoneyMenuMedals4);
-				break;
-			case ItemBase.ItemName.MedalsPackage5:
-				DogTags.AddDogTags(GameSettings.realMoneyMenuMedals5);
-				break;
-			case ItemBase.ItemName.RookiePack:
-			case ItemBase.ItemName.ValuePack:
-				CommandPoints.AddCommandPoints(item.GetPrice().cpPrice);
-				DogTags.AddDogTags(item.GetPrice().medalPrice);
-				break;
-			default:
-				// A permanent item.
-				PlayerInventory.IncreaseAmountByOne(item.GetItemName());
-				if (item.GetItemName() == ItemBase.ItemName.RemoveAds)
-				{
-					RealMoneyMenuNew.DisableRemoveAd();
-				}
-				break;
+			CommandPoints.AddCommandPoints(new[] { GameSettings.realMoneyMenuCommandPoints1, GameSettings.realMoneyMenuCommandPoints2, GameSettings.realMoneyMenuCommandPoints3, GameSettings.realMoneyMenuCommandPoints4, GameSettings.realMoneyMenuCommandPoints5 }[name - ItemBase.ItemName.CpPackage1]);
 		}
-
+		else if (name >= ItemBase.ItemName.MedalsPackage1 && name <= ItemBase.ItemName.MedalsPackage5)
+		{
+			DogTags.AddDogTags(new[] { GameSettings.realMoneyMenuMedals1, GameSettings.realMoneyMenuMedals2, GameSettings.realMoneyMenuMedals3, GameSettings.realMoneyMenuMedals4, GameSettings.realMoneyMenuMedals5 }[name - ItemBase.ItemName.MedalsPackage1]);
+		}
+		else if (name == ItemBase.ItemName.RookiePack || name == ItemBase.ItemName.ValuePack)
+		{
+			CommandPoints.AddCommandPoints(item.GetPrice().cpPrice);
+			DogTags.AddDogTags(item.GetPrice().medalPrice);
+		}
+		else
+		{
+			// A permanent item.
+			PlayerInventory.IncreaseAmountByOne(name);
+			if (name == ItemBase.ItemName.RemoveAds)
+			{
+				RealMoneyMenuNew.DisableRemoveAd();
+			}
+		}
 		SaveSystem.Save(true);
 		purchaseHappening = false;
 	}

@@ -37,6 +37,12 @@ public class StoreTests : GameTest
 		Run("send " + Store + "/CpPage/Cp1Button StartPurchase CpPackage1", "wait 2");
 		Assert.Equal(GameSettings.startCommandPoints + GameSettings.realMoneyMenuCommandPoints1, CommandPoints.GetCommandPoints());
 		Assert.Equal("7 000", Text(Store + "/CpCount"));
+
+		Run("send " + Store + "/MedalsPage/Medal2Button StartPurchase MedalsPackage2", "wait 2",
+			"send " + Store + "/SpecialsPage/List/Mover/ItemContainer2 StartPurchase ValuePack", "wait 2");
+		ShopItem.ShopPrice pack = ShopInventory.GetItem(ItemBase.ItemName.ValuePack).GetPrice();
+		Assert.Equal(GameSettings.startDogTags + GameSettings.realMoneyMenuMedals2 + pack.medalPrice, DogTags.GetDogTags());
+		Assert.Equal(GameSettings.startCommandPoints + GameSettings.realMoneyMenuCommandPoints1 + pack.cpPrice, CommandPoints.GetCommandPoints());
 	}
 
 	[Fact]
