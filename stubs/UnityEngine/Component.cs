@@ -29,14 +29,7 @@ public class Component : Object
 
 	public T GetComponent<T>() => go.GetComponent<T>();
 
-	public Component GetComponent(Type type) => go.GetComponent(type);
-
 	public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-
-	public void SendMessage(string methodName, object value)
-	{
-		go.SendMessage(methodName, value);
-	}
 }
 
 public class Behaviour : Component
@@ -59,11 +52,6 @@ public class MonoBehaviour : Behaviour
 
 	public void InvokeRepeating(string methodName, float delay, float rate)
 	{
-		Engine.AddInvoke(this, methodName, delay, rate, true);
-	}
-
-	public void Invoke(string methodName, float delay)
-	{
-		Engine.AddInvoke(this, methodName, delay, 0f, false);
+		Engine.AddInvoke(this, methodName, delay, rate);
 	}
 }

@@ -15,8 +15,6 @@ public static class Engine
 		internal string method;
 		internal double next;
 		internal float rate;
-		internal bool repeat;
-		internal bool cancelled;
 	}
 
 	const double Epsilon = 1e-5;
@@ -30,7 +28,6 @@ public static class Engine
 	internal static readonly List<Object> pendingDestroy = new List<Object>();
 	internal static bool inFrame;
 	internal static double clock;
-	internal static double realClock;
 	static long frameCount;
 	static bool prefabMode;
 	static string pendingLoad;
@@ -72,10 +69,8 @@ public static class Engine
 		Input.down = false;
 		Input.mousePosition = Vector3.zero;
 		clock = 0;
-		realClock = 0;
 		frameCount = 0;
 		Time.deltaTime = 0f;
-		Time.timeScale = 1f;
 		Application.loadedLevelName = "";
 	}
 
@@ -107,9 +102,8 @@ public static class Engine
 		try
 		{
 			frameCount++;
-			realClock += frameTime;
-			Time.deltaTime = frameTime * Time.timeScale;
-			clock += Time.deltaTime;
+			Time.deltaTime = frameTime;
+			clock += frameTime;
 			Input.down = pendingTap;
 			pendingTap = false;
 			RunStarts();
@@ -157,8 +151,8 @@ public static class Engine
 	/// <summary>Runs frames until that much simulated time has passed.</summary>
 	public static void Run(float seconds)
 	{
-		double end = realClock + seconds;
-		while (realClock + Epsilon < end)
+		double end = clock + seconds;
+		while (clock + Epsilon < end)
 		{
 			Frame();
 		}
@@ -396,26 +390,19 @@ public static class Engine
 		coroutines.RemoveAll(c => c.done);
 	}
 
-	internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate, bool repeat)
+	internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate)
 	{
-		invokes.Add(new Invocation { owner = owner, method = method, next = clock + delay, rate = rate, repeat = repeat });
+		invokes.Add(new Invocation { owner = owner, method = method, next = clock + delay, rate = rate });
 	}
 
-	/// <summary>Calls each due invoke; a repeating one as often as its rate fits into the time passed.</summary>
+	/// <summary>Calls each due invoke as often as its rate fits into the time passed.</summary>
 	static void RunInvokes()
 	{
 		foreach (Invocation i in invokes.ToArray())
 		{
-			while (!i.cancelled && !i.owner.destroyed && i.owner.go.activeInHierarchy && clock + Epsilon >= i.next)
+			while (!i.owner.destroyed && i.owner.go.activeInHierarchy && clock + Epsilon >= i.next)
 			{
-				if (i.repeat)
-				{
-					i.next += i.rate;
-				}
-				else
-				{
-					i.cancelled = true;
-				}
+				i.next += i.rate;
 				MethodInfo method = FindMethod(i.owner.GetType(), i.method, 0);
 				if (method != null)
 				{
@@ -423,7 +410,7 @@ public static class Engine
 				}
 			}
 		}
-		invokes.RemoveAll(i => i.cancelled || i.owner.destroyed);
+		invokes.RemoveAll(i => i.owner.destroyed);
 	}
 
 	/// <summary>Destroys at once: a GameObject with its subtree (OnDestroy first), a component off its object, anything else just marked.</summary>

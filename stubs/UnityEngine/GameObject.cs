@@ -75,18 +75,6 @@ public class GameObject : Object
 		return default;
 	}
 
-	public Component GetComponent(Type type)
-	{
-		foreach (Component c in components)
-		{
-			if (type.IsInstanceOfType(c))
-			{
-				return c;
-			}
-		}
-		return null;
-	}
-
 	/// <summary>Self first, then the descendants depth-first, active or not.</summary>
 	public T GetComponentInChildren<T>()
 	{

@@ -10,15 +10,13 @@ public static class Time
 {
 	public static float time => (float)Engine.clock;
 	public static float deltaTime { get; internal set; }
-	public static float realtimeSinceStartup => (float)Engine.realClock;
-	public static float timeScale { get; set; } = 1f;
+	public static float realtimeSinceStartup => (float)Engine.clock;
 }
 
 public static class Resources
 {
 	public static Object Load(string path) => Load(path, typeof(Object));
 
-	public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 	/// <summary>A registered prefab; else Resources/&lt;path&gt;.txt as a TextAsset; else a blank texture or material for those types.</summary>
 	public static Object Load(string path, Type systemTypeInstance)
@@ -86,11 +84,7 @@ public enum SystemLanguage
 	ChineseSimplified,
 	ChineseTraditional,
 	Japanese,
-	Korean,
-	German,
-	French,
-	Spanish,
-	Unknown
+	Korean
 }
 
 public static class SystemInfo

@@ -19,8 +19,6 @@ public class Object
 
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Copy(original, true, position, rotation);
 
-	public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
 	/// <summary>Removes the object at the end of the running frame, or at once when no frame runs.</summary>
 	public static void Destroy(Object obj)
 	{
