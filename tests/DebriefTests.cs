@@ -62,4 +62,12 @@ public class DebriefTests : GameTest
 		Assert.True(Object.FindObjectOfType<RealMoneyMenuNew>() != null);
 		Assert.Equal(RealMoneyMenuNew.RealMoneyState.MedalsPage, MenuProperties.realMoneyPageToShow);
 	}
+
+	[Fact]
+	public void ShareHandsTheLevelsQuoteToTheChosenNetwork()
+	{
+		StartLevel(1, "60 570");
+		Run("spawn Debrief", "send Debrief(Clone)/FG/ShareButton ShareButton", "wait 1", "send Popup/RightButton RightButton");
+		Assert.StartsWith("Twitter: \"" + MurphyCombatQuotes.GetLevelMurphyCombatQuoteText(1) + "\"", SocialNetworking.posts[SocialNetworking.posts.Count - 1]);
+	}
 }

@@ -54,6 +54,7 @@ public class LevelTests : GameTest
 		AirdropItem drop = Object.FindObjectOfType<AirdropItem>();
 		Assert.Equal(2, drop.shoppingCart[ItemBase.ItemName.Grenade]);
 		Assert.Equal(1, drop.shoppingCart[ItemBase.ItemName.Medipack]);
+		Assert.Contains(FlurryAgent.loggedEvents, loggedEvent => loggedEvent.Contains("ITEM_BOUGHT=MEDIPACK"));
 		Assert.Equal(InGameButtonsNew.InGameButtonState.ButtonsOnly, Find<InGameButtonsNew>("InGameButtons").GetState());
 
 		CommandPoints.SetCommandPoints(100);

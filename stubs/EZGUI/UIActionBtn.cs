@@ -7,8 +7,6 @@ public static class UIButton
 	public enum CONTROL_STATE
 	{
 		NORMAL,
-		OVER,
-		ACTIVE,
 		DISABLED
 	}
 }

@@ -37,7 +37,6 @@ namespace GooglePlayGames
 			if (!refuseSignIn)
 			{
 				localUser.authenticated = true;
-				localUser.userName = "Local Player";
 			}
 			callback(localUser.authenticated);
 		}
@@ -50,7 +49,6 @@ namespace GooglePlayGames
 		public void SignOut()
 		{
 			localUser.authenticated = false;
-			localUser.userName = "";
 		}
 
 		public void ReportProgress(string achievementId, double progress, Action<bool> callback)
