@@ -168,30 +168,13 @@ public struct Rect
 		this.width = width;
 		this.height = height;
 	}
-
-	public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 }
 
-/// <summary>Seedable random numbers (seed 0 until set).</summary>
+/// <summary>Random numbers from a fixed seed, so runs repeat.</summary>
 public static class Random
 {
-	static int seedValue;
-	static System.Random generator = new System.Random(0);
-
-	public static int seed
-	{
-		get => seedValue;
-		set
-		{
-			seedValue = value;
-			generator = new System.Random(value);
-		}
-	}
+	static readonly System.Random generator = new System.Random(0);
 
 	/// <summary>min inclusive, max exclusive; min when the range is empty.</summary>
 	public static int Range(int min, int max) => min >= max ? min : generator.Next(min, max);
-
-	public static float Range(float min, float max) => min + (max - min) * (float)generator.NextDouble();
-
-	public static float value => (float)generator.NextDouble();
 }
