@@ -124,7 +124,7 @@ public static class Host
 	}
 
 	/// <summary>The live scene object at "Root/Child/...".</summary>
-	static GameObject Find(string path)
+	public static GameObject Find(string path)
 	{
 		string[] parts = path.Split(new[] { '/' }, 2);
 		foreach (GameObject root in Engine.Roots)

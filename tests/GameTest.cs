@@ -44,7 +44,7 @@ public abstract class GameTest : IDisposable
 
 	protected static T Find<T>(string path) where T : Component
 	{
-		return GameObject.Find(path).GetComponent<T>();
+		return Host.Find(path).GetComponent<T>();
 	}
 
 	protected static string Text(string path)

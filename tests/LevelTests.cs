@@ -105,7 +105,7 @@ public class LevelTests : GameTest
 	{
 		Run("load BootCamp", "send InGameButtons ChangeStateTo Store", "wait 1", "send InGameButtons/InGameMenu/BazookaButton SelectItem Bazooka");
 		Assert.Contains("refused", output.ToString());
-		Assert.True(GameObject.Find("InGameButtons/InGameMenu/TopBar/RealMoneyButtonParent/RealMoneyButton") == null);
+		Assert.True(Host.Find("InGameButtons/InGameMenu/TopBar/RealMoneyButtonParent/RealMoneyButton") == null);
 
 		Run("send LevelEnd NextTask", "send InGameButtons/InGameMenu/BazookaButton SelectItem Bazooka", "send InGameButtons/InGameMenu/BuyButton BuySelectedItem");
 		Assert.Equal(BootCamp.TutorialTasks.CloseStore, Find<BootCamp>("LevelEnd").GetTutorialTask());

@@ -43,7 +43,7 @@ public class MenuTests : GameTest
 		Run("load MainMenuNew", "send TopBar SetState MapScreen", "send TopBar/BackButton BackButton");
 		TopBarLogic bar = Find<TopBarLogic>("TopBar");
 		Assert.Equal(TopBarLogic.TopBarState.MainScreen, bar.GetState());
-		Assert.True(GameObject.Find("MapScreen") == null);
+		Assert.False(Host.Find("MapScreen").activeInHierarchy);
 
 		Run("send TopBar/ShopButton ShopButton", "wait 1");
 		Assert.True(Object.FindObjectOfType<RealMoneyMenuNew>() != null);

@@ -16,9 +16,9 @@ public class StoreTests : GameTest
 		Assert.Equal("5 000", Text(Store + "/CpPage/Cp1Button/CpPackCp1"));
 
 		Run("send " + Store + "/MainPage/CpButton CpForward", "wait 1");
-		Assert.True(GameObject.Find(Store + "/CpPage").transform.position.y > GameObject.Find(Store + "/MainPage").transform.position.y);
+		Assert.True(Host.Find(Store + "/CpPage").transform.position.y > Host.Find(Store + "/MainPage").transform.position.y);
 		Run("send " + Store + "/BackButton BackAction", "wait 1");
-		Assert.True(GameObject.Find(Store + "/MainPage").transform.position.y > GameObject.Find(Store + "/CpPage").transform.position.y);
+		Assert.True(Host.Find(Store + "/MainPage").transform.position.y > Host.Find(Store + "/CpPage").transform.position.y);
 		Run("send " + Store + "/BackButton BackAction", "wait 1");
 		Assert.True(Object.FindObjectOfType<RealMoneyMenuNew>() == null);
 	}
@@ -52,7 +52,7 @@ public class StoreTests : GameTest
 		Run("load MainMenuNew", "send TopBar/ShopButton ShopButton", "wait 1",
 			"send " + Store + "/SpecialsPage/List/Mover/ItemContainer4 StartPurchase CPx2", "wait 2");
 		Assert.True(PlayerInventory.DoesPlayerHave(ItemBase.ItemName.CPx2));
-		Assert.True(GameObject.Find(Store + "/SpecialsPage/List/Mover/ItemContainer4/CpDoublePurchasedSpecialsPage").GetComponent<Renderer>().enabled);
+		Assert.True(Host.Find(Store + "/SpecialsPage/List/Mover/ItemContainer4/CpDoublePurchasedSpecialsPage").GetComponent<Renderer>().enabled);
 		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, Find<UIActionBtn>(Store + "/SpecialsPage/List/Mover/ItemContainer4").controlState);
 	}
 }

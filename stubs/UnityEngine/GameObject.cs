@@ -151,14 +151,8 @@ public class GameObject : Object
 
 	public static GameObject FindGameObjectWithTag(string tag)
 	{
-		foreach (GameObject go in Engine.sceneObjects)
-		{
-			if (go.tag == tag && go.activeInHierarchy)
-			{
-				return go;
-			}
-		}
-		return null;
+		GameObject[] found = FindGameObjectsWithTag(tag);
+		return found.Length > 0 ? found[0] : null;
 	}
 
 	public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -172,25 +166,5 @@ public class GameObject : Object
 			}
 		}
 		return found.ToArray();
-	}
-
-	/// <summary>"Root/Child/..." from a root object; a name without '/' matches any active object.</summary>
-	public static GameObject Find(string path)
-	{
-		bool rooted = path.Contains('/');
-		string[] parts = path.TrimStart('/').Split('/', 2);
-		foreach (GameObject go in Engine.sceneObjects)
-		{
-			if (go.name != parts[0] || rooted && go.tr.parentT != null)
-			{
-				continue;
-			}
-			Transform t = parts.Length > 1 ? go.tr.Find(parts[1]) : go.tr;
-			if (t != null && t.go.activeInHierarchy)
-			{
-				return t.go;
-			}
-		}
-		return null;
 	}
 }
