@@ -37,7 +37,7 @@ public static class Scenes
 
 	static void MainMenu()
 	{
-		Transform camera = Tagged(Root("Camera", typeof(Camera)), "MainCamera");
+		Transform camera = Root("Camera", typeof(Camera));
 		camera.position = new Vector3(0, 0, -100);
 
 		TopBarLogic bar = Root("TopBar", typeof(TopBarLogic)).GetComponent<TopBarLogic>();

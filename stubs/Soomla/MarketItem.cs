@@ -7,14 +7,12 @@ namespace Soomla.Store
 	public class MarketItem
 	{
 		public string productId;
-		public double price;
 		public string marketPriceAndCurrency;
 
 		public MarketItem(string productId, double price)
 		{
 			this.productId = productId;
-			this.price = price;
-			marketPriceAndCurrency = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
+				marketPriceAndCurrency = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -8,7 +8,6 @@ namespace Soomla.Store
 	public static class SoomlaStore
 	{
 		private static readonly Dictionary<string, MarketItem> items = new Dictionary<string, MarketItem>();
-		private static bool iabServiceStarted;
 		private static bool answerPaid;
 
 		public static bool Initialized { get; private set; }
@@ -23,14 +22,13 @@ namespace Soomla.Store
 			Initialized = true;
 		}
 
+		/// <summary>The billing connection needs no work here.</summary>
 		public static void StartIabServiceInBg()
 		{
-			iabServiceStarted = true;
 		}
 
 		public static void StopIabServiceInBg()
 		{
-			iabServiceStarted = false;
 		}
 
 		public static MarketItem GetMarketItem(string productId)
@@ -50,9 +48,10 @@ namespace Soomla.Store
 			answer.answerTime = Time.time + 1f;
 		}
 
+		/// <summary>Nothing was ever paid here, so nothing comes back.</summary>
 		public static void RestoreTransactions()
 		{
-			StoreEvents.OnRestoreTransactionsFinished?.Invoke(true);
+			Debug.Log("SoomlaStore: no purchases to restore");
 		}
 
 		/// <summary>Makes later purchases answer paid. Only a test's own call may set it; the game never does.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the billing service's events: the store's answers to purchases and restores.
+// Stand-in for the billing service's events: the store's answers to purchases.
 using System;
 
 namespace Soomla.Store
@@ -8,6 +8,5 @@ namespace Soomla.Store
 	{
 		public static Action<string> OnMarketPurchase;
 		public static Action<string> OnMarketPurchaseCancelled;
-		public static Action<bool> OnRestoreTransactionsFinished;
 	}
 }

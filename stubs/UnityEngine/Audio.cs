@@ -8,7 +8,6 @@ public class AudioClip : Object
 public class AudioSource : Behaviour
 {
 	public float volume = 1f;
-	public AudioClip clip;
 
 	public bool isPlaying { get; private set; }
 

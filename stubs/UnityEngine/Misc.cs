@@ -33,7 +33,7 @@ public static class Resources
 		}
 		if (systemTypeInstance == typeof(Texture) || systemTypeInstance == typeof(Texture2D))
 		{
-			return new Texture2D(1, 1) { name = path };
+			return new Texture2D { name = path };
 		}
 		if (systemTypeInstance == typeof(Material))
 		{

@@ -69,14 +69,6 @@ public class Texture : Object
 
 public class Texture2D : Texture
 {
-	public Texture2D(int width, int height)
-	{
-		this.width = width;
-		this.height = height;
-	}
-
-	public int width { get; }
-	public int height { get; }
 }
 
 public class TextAsset : Object
@@ -93,33 +85,16 @@ public class Camera : Behaviour
 {
 	public bool orthographic;
 
-	/// <summary>The first camera tagged "MainCamera", else the first camera.</summary>
-	public static Camera main
-	{
-		get
-		{
-			Camera[] cameras = allCameras;
-			return cameras.FirstOrDefault(c => c.tag == "MainCamera") ?? cameras.FirstOrDefault();
-		}
-	}
-
 	public static Camera[] allCameras => Engine.sceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled).ToArray();
 
 	/// <summary>Origin: the camera's position offset by the point from the screen centre; direction +z.</summary>
 	public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position + new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, 0f), new Vector3(0f, 0f, 1f));
 }
 
+/// <summary>Draws nothing.</summary>
 public class ParticleSystem : Component
 {
-	public bool isPlaying { get; private set; }
-
 	public void Play()
 	{
-		isPlaying = true;
-	}
-
-	public void Stop()
-	{
-		isPlaying = false;
 	}
 }
