@@ -91,7 +91,8 @@ public static class Host
 		}
 	}
 
-	/// <summary>A press on the object at PATH: METHOD on the first script of it or its parents that has it, then one frame.</summary>
+	/// <summary>A press on the object at PATH, refused while it is inactive, scaled to zero (or a parent is) or its nearest button is disabled:
+	/// METHOD on the first script of it or its parents that has it, then one frame.</summary>
 	static void Send(string path, string method, string[] args, TextWriter output)
 	{
 		GameObject target = Find(path);
@@ -100,10 +101,16 @@ public static class Host
 			output.WriteLine("no object: " + path);
 			return;
 		}
-		UIActionBtn button = target.GetComponent<UIActionBtn>();
-		if (!target.activeInHierarchy || (button != null && button.controlState == UIButton.CONTROL_STATE.DISABLED))
+		UIActionBtn button = null;
+		bool hidden = false;
+		for (Transform t = target.transform; t != null; t = t.parent)
 		{
-			output.WriteLine("refused: " + path + " is " + (target.activeInHierarchy ? "disabled" : "inactive"));
+			button = button ?? t.GetComponent<UIActionBtn>();
+			hidden |= t.localScale == Vector3.zero;
+		}
+		if (!target.activeInHierarchy || hidden || (button != null && button.controlState == UIButton.CONTROL_STATE.DISABLED))
+		{
+			output.WriteLine("refused: " + path + " is " + (!target.activeInHierarchy ? "inactive" : hidden ? "hidden" : "disabled"));
 			return;
 		}
 		for (Transform t = target.transform; t != null; t = t.parent)

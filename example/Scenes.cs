@@ -30,7 +30,14 @@ public static class Scenes
 		for (int n = 1; n <= 31; n++)
 		{
 			int number = n;
-			Engine.RegisterScene("Level" + number, () => Level(number));
+			if (n % 8 != 0)
+			{
+				Engine.RegisterScene("Level" + number, () => Level(number));
+			}
+		}
+		for (int n = 2; n <= 5; n++)
+		{
+			Engine.RegisterScene("chapter" + n + "_intro", () => Root("ChapterIntro", typeof(ChapterIntro)));
 		}
 		Engine.RegisterScene(GameSettings.bootCampSceneName, () => Level(0));
 	}
@@ -63,14 +70,14 @@ public static class Scenes
 
 		bar.mainScreenLogic = Root("MainScreen", typeof(MainScreenLogic)).GetComponent<MainScreenLogic>();
 		Child(bar.mainScreenLogic.transform, "3D");
-		Child(bar.mainScreenLogic.transform, "2D");
+		Child(bar.mainScreenLogic.transform, "2D/PlayButton", typeof(UIActionBtn));
 
 		Transform map = Root("MapScreen", typeof(MapScreenLogic), typeof(MapLevelSelect));
 		map.GetComponent<MapLevelSelect>().levelLogic = map;
 		Child(map, "MissionNumberText", typeof(SpriteText));
-		for (int n = 1; n <= 31; n++)
+		for (int n = 1; n <= 31; n += n % 8 == 7 ? 2 : 1)
 		{
-			// A tap at screen (x, y) reaches world (x - 480, y - 320): marker 1 is at screen (60, 570).
+			// The separators 8, 16 and 24 have no marker. A tap at screen (x, y) reaches world (x - 480, y - 320): marker 1 is at screen (60, 570).
 			Transform marker = Child(map, "Level" + n, typeof(BoxCollider));
 			marker.gameObject.layer = LayerMask.NameToLayer("Animal");
 			marker.GetComponent<BoxCollider>().size = new Vector3(60, 60, 1);
@@ -120,7 +127,10 @@ public static class Scenes
 			Transform button = Child(m, char.ToUpper(item[0]) + item.Substring(1) + "Button", typeof(UIActionBtn));
 			Field(menu, item + "NumberText", button);
 			Field(menu, item + "Price", button);
-			Field(menu, item + "MinusButton", m, typeof(UIActionBtn));
+			// As HideMinusButton leaves it: the store shows a minus button only for a count above zero.
+			Transform minus = Field(menu, item + "MinusButton", m, typeof(UIActionBtn));
+			minus.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
+			minus.renderer.enabled = false;
 		}
 		menu.buyButtonGO = Child(m, "BuyButton", typeof(UIActionBtn));
 		Field(menu, "buyText", menu.buyButtonGO);
@@ -286,6 +296,16 @@ public static class Scenes
 			{
 				field.SetValue(script, new Material());
 			}
+		}
+	}
+
+	/// <summary>A blank stand-in for a chapter intro scene: goes on to the main menu through LevelLoadingScene.</summary>
+	class ChapterIntro : MonoBehaviour
+	{
+		void Start()
+		{
+			MenuProperties.nextLevelStr = GameSettings.mainMenuSceneName;
+			Application.LoadLevel("LevelLoadingScene");
 		}
 	}
 }

@@ -15,7 +15,19 @@ public class MainScreenLogic : MonoBehaviour
 		isGameStarted = true;
 		SaveSystem.Load();
 		AchievementAgent.Init();
-		AchievementAgent.AuthenticateUser();
+		if (!AchievementAgent.declinedSocialGameLogin)
+		{
+			AchievementAgent.AuthenticateUser();
+		}
+	}
+
+	/// <summary>Opens the map: the inverse of the top bar's Back on the map screen.</summary>
+	public void PlayButton()
+	{
+		TopBarLogic topBar = Object.FindObjectOfType<TopBarLogic>();
+		gameObject.SetActiveRecursively(false);
+		topBar.AnimateIn();
+		topBar.SetState(TopBarLogic.TopBarState.MapScreen);
 	}
 
 	public void Show3Dand2DObjects()

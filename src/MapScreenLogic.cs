@@ -6,7 +6,7 @@ public class MapScreenLogic : MonoBehaviour
 	public void ShowMap(bool useAnimation)
 	{
 		gameObject.SetActiveRecursively(true);
-		UpdateMissionNumber();
+		SetCurrentMission(MenuProperties.nextLevel);
 	}
 
 	public void ResetToHiddenState()

@@ -86,6 +86,9 @@ public class PopupController : MonoBehaviour
 
 			case ButtonActionType.AbortMission:
 				SoldierStorage.MoveActiveSoldiersToLiving();
+				PlayerPurchasedStuff.clearSpendables();
+				PlayerInventory.ResetMissionItemsToDefault();
+				ShopInventory.Restock();
 				MenuProperties.nextLevelStr = GameSettings.mainMenuSceneName;
 				Application.LoadLevel("LevelLoadingScene");
 				break;

@@ -1,5 +1,6 @@
 using System.Reflection;
 using GooglePlayGames;
+using UnityEngine;
 using Xunit;
 
 public class AchievementTests : GameTest
@@ -50,7 +51,7 @@ public class AchievementTests : GameTest
 	}
 
 	[Fact]
-	public void DecliningThePromptStopsLaterPrompts()
+	public void DecliningThePromptStopsLaterPromptsAlsoAfterARestart()
 	{
 		AchievementAgent.Init();
 		AchievementAgent.AuthenticateUser();
@@ -60,5 +61,12 @@ public class AchievementTests : GameTest
 		AchievementAgent.ReportScore(10, 1);
 		Assert.Empty(Popups());
 		Assert.False(AchievementAgent.IsAuthenticated());
+
+		Engine.Reset();
+		AchievementAgent.declinedSocialGameLogin = false;
+		typeof(MainScreenLogic).GetField("isGameStarted", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Run("load MainMenuNew", "wait 1");
+		Assert.True(AchievementAgent.declinedSocialGameLogin);
+		Assert.Empty(Popups());
 	}
 }

@@ -8,13 +8,13 @@ public class DebriefTests : GameTest
 	{
 		Run("load MainMenuNew");
 		MenuProperties.campaignProgress = level;
-		Run("send TopBar SetState MapScreen", "tap " + tap, "send TopBar SetState SquadScreen",
+		Run("send MainScreen/2D/PlayButton PlayButton", "tap " + tap, "send TopBar SetState SquadScreen",
 			"send TopBar SetState Loading", "wait 1");
 		Assert.Equal("Level" + level, Application.loadedLevelName);
 	}
 
 	[Fact]
-	public void SuccessCreditsTheTotalMovesProgressPastTheSeparatorSavesAndForwardsToTheChapterIntro()
+	public void SuccessCreditsTheTotalMovesProgressPastTheSeparatorSavesAndForwardsThroughTheChapterIntroToTheNextMission()
 	{
 		StartLevel(7, "720 570");
 		Run("set LevelStatics.isMissionPlayedSuccessfully true", "set LevelStatics.levelStars 2",
@@ -32,8 +32,17 @@ public class DebriefTests : GameTest
 
 		Run("wait 10");
 		Assert.Equal(Functions.GetSpaceToCPAmount(total.ToString()), Text("Debrief(Clone)/FG/MissionTotalScoreText"));
-		Run("send Debrief(Clone)/FG/ButtonForward ForwardButtonClicked", "wait 1");
+		Run("send Debrief(Clone)/FG/ButtonForward ForwardButtonClicked");
+		for (int i = 0; i < 30 && Application.loadedLevelName != "chapter2_intro"; i++)
+		{
+			Engine.Frame();
+		}
 		Assert.Equal("chapter2_intro", Application.loadedLevelName);
+		Run("wait 1");
+		Assert.Equal(GameSettings.mainMenuSceneName, Application.loadedLevelName);
+
+		Run("send MainScreen/2D/PlayButton PlayButton", "send TopBar SetState SquadScreen", "send TopBar SetState Loading", "wait 1");
+		Assert.Equal("Level9", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -116,14 +116,38 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void AbortReturnsTheSquadToTheLivingAndTheMenu()
+	public void AbortReturnsTheSquadToTheLivingAndTheMenuAndClearsTheMissionsItems()
 	{
 		Run("load MainMenuNew", "send TopBar SetState SquadScreen", "send TopBar SetState Loading", "wait 1");
 		Assert.Empty(SoldierStorage.livingSoldiers);
+		Run("send InGameButtons ChangeStateTo Store", "wait 1", "send InGameButtons/InGameMenu/IntelpackButton SelectItem Intelpack",
+			"send InGameButtons/InGameMenu/BuyButton BuySelectedItem");
 
-		Run("send InGameButtons/InGameMenu/AbortButton ShowAbortDialog", "send Popup/RightButton RightButton", "wait 1");
+		Run("send InGameButtons ChangeStateTo Store", "wait 1", "send InGameButtons/InGameMenu/AbortButton ShowAbortDialog",
+			"send Popup/RightButton RightButton", "wait 1");
 		Assert.Equal(GameSettings.mainMenuSceneName, Application.loadedLevelName);
 		Assert.Equal(3, SoldierStorage.livingSoldiers.Count);
 		Assert.Null(SoldierStorage.activeSoldiers);
+		Assert.Equal(0, PlayerPurchasedStuff.GetAmount(ItemBase.ItemName.Intelpack));
+
+		Run("load Level1", "send InGameButtons ChangeStateTo Store", "wait 1", "send InGameButtons/InGameMenu/IntelpackButton SelectItem Intelpack");
+		Assert.Equal("1", Text("InGameButtons/InGameMenu/IntelpackButton/IntelpackNumberText"));
+	}
+
+	[Fact]
+	public void PressesAreRefusedUnderADisabledButtonOnHiddenObjectsAndOnAnEmptyCountsMinusButton()
+	{
+		Run("load Level4", "send InGameButtons ChangeStateTo Store", "wait 1",
+			"send InGameButtons/InGameMenu/GrenadeButton/GrenadeNumberText SelectItem Grenade",
+			"send InGameButtons/InGameMenu/BuyButton/BuyText BuySelectedItem");
+		Assert.Equal(GameSettings.startCommandPoints, CommandPoints.GetCommandPoints());
+
+		Run("load MainMenuNew", "send TopBar SetState SquadScreen", "send TopBar SetState Loading", "wait 1",
+			"send InGameButtons ChangeStateTo Store", "wait 1", "send InGameButtons/InGameMenu/GrenadeMinusButton DeselectItem Grenade");
+		Assert.Equal("0", Text("InGameButtons/InGameMenu/GrenadeButton/GrenadeNumberText"));
+
+		Run("spawn Debrief", "wait 1", "send Debrief(Clone)/FG/Soldier1Bar/ButtonResurrect Resurrect1");
+		Assert.Empty(Popups());
+		Assert.Equal(4, output.ToString().Split("refused").Length - 1);
 	}
 }

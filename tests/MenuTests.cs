@@ -26,7 +26,7 @@ public class MenuTests : GameTest
 	{
 		Run("load MainMenuNew");
 		MenuProperties.campaignProgress = 3;
-		Run("send TopBar SetState MapScreen");
+		Run("send MainScreen/2D/PlayButton PlayButton");
 
 		Run("tap 170 570");
 		Assert.Equal(2, MenuProperties.nextLevel);
@@ -40,8 +40,12 @@ public class MenuTests : GameTest
 	[Fact]
 	public void TopBarMovesBetweenScreensAndTogglesStoreOptionsAndDebugPanel()
 	{
-		Run("load MainMenuNew", "send TopBar SetState MapScreen", "send TopBar/BackButton BackButton");
+		Run("load MainMenuNew", "send MainScreen/2D/PlayButton PlayButton", "wait 1");
 		TopBarLogic bar = Find<TopBarLogic>("TopBar");
+		Assert.Equal(Vector3.zero, bar.transform.localPosition);
+		Assert.False(Host.Find("MainScreen").activeInHierarchy);
+
+		Run("send TopBar/BackButton BackButton");
 		Assert.Equal(TopBarLogic.TopBarState.MainScreen, bar.GetState());
 		Assert.False(Host.Find("MapScreen").activeInHierarchy);
 

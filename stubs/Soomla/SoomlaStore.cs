@@ -73,6 +73,7 @@ namespace Soomla.Store
 				{
 					return;
 				}
+				Debug.Log("SoomlaStore: purchase of " + productId + " answered " + (paid ? "paid" : "cancelled"));
 				if (paid)
 				{
 					StoreEvents.OnMarketPurchase?.Invoke(productId);

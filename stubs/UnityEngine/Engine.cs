@@ -210,7 +210,7 @@ public static class Engine
 		}
 	}
 
-	/// <summary>Destroys the scene except DontDestroyOnLoad roots and their children, then runs the scene's builder.</summary>
+	/// <summary>Destroys the scene except DontDestroyOnLoad roots and their children, forgets its OnGUI buttons, then runs the scene's builder.</summary>
 	static void LoadScene(string name)
 	{
 		foreach (GameObject go in sceneObjects.ToArray())
@@ -220,6 +220,7 @@ public static class Engine
 				DestroyNow(go);
 			}
 		}
+		buttons.Clear();
 		Application.loadedLevelName = name;
 		if (scenes.TryGetValue(name, out Action build))
 		{
