@@ -29,11 +29,13 @@ public static class Scenes
 		Engine.RegisterScene("LevelLoadingScene", () => Root("LevelLoader", typeof(LevelLoader)));
 		for (int n = 1; n <= 31; n++)
 		{
-			int number = n;
-			if (n % 8 != 0)
+			// The separators 8, 16 and 24 are no levels.
+			if (n % 8 == 0)
 			{
-				Engine.RegisterScene("Level" + number, () => Level(number));
+				continue;
 			}
+			int number = n;
+			Engine.RegisterScene("Level" + number, () => Level(number));
 		}
 		for (int n = 2; n <= 5; n++)
 		{
@@ -75,9 +77,13 @@ public static class Scenes
 		Transform map = Root("MapScreen", typeof(MapScreenLogic), typeof(MapLevelSelect));
 		map.GetComponent<MapLevelSelect>().levelLogic = map;
 		Child(map, "MissionNumberText", typeof(SpriteText));
-		for (int n = 1; n <= 31; n += n % 8 == 7 ? 2 : 1)
+		for (int n = 1; n <= 31; n++)
 		{
-			// The separators 8, 16 and 24 have no marker. A tap at screen (x, y) reaches world (x - 480, y - 320): marker 1 is at screen (60, 570).
+			if (n % 8 == 0)
+			{
+				continue;
+			}
+			// A tap at screen (x, y) reaches world (x - 480, y - 320): marker 1 is at screen (60, 570).
 			Transform marker = Child(map, "Level" + n, typeof(BoxCollider));
 			marker.gameObject.layer = LayerMask.NameToLayer("Animal");
 			marker.GetComponent<BoxCollider>().size = new Vector3(60, 60, 1);
