@@ -111,9 +111,9 @@ public static class AchievementAgent
           });
     }
 
-    // Runs straight after Authenticate is called, and the callback may not have fired yet, so a
-    // user who is not yet signed in reaches this branch.
-    if (!PlayGamesPlatform.Instance.localUser.authenticated)
+    // Runs straight after Authenticate is called, and the callback may not have fired yet, so
+    // posting is enabled here only for a user who is already signed in.
+    if (PlayGamesPlatform.Instance.localUser.authenticated)
     {
       HandleAchievementsInQueue();
       canPostAchievements = true;

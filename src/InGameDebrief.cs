@@ -569,13 +569,14 @@ public class InGameDebrief : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Random.Range with ints excludes maxRandomAdd. The result is clamped so it never goes past
+	/// Random.Range with ints excludes maxRandomAdd. Each step adds at least 1, so a small score
+	/// whose bounds truncate to zero still counts up. The result is clamped so it never goes past
 	/// maxValue.
 	/// </summary>
 	private int CalculateNextTempValue(int startValue, int minRandomAdd, int maxRandomAdd, int maxValue)
 	{
 		// Calculate the next value.
-		int newValue = startValue + Random.Range(minRandomAdd, maxRandomAdd);
+		int newValue = startValue + System.Math.Max(1, Random.Range(minRandomAdd, maxRandomAdd));
 
 		// If the new value is more than the maximum then set it to maxValue.
 		if (newValue > maxValue)

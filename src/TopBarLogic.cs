@@ -90,21 +90,20 @@ public class TopBarLogic : MonoBehaviour
 			plusParticlesTemp.parent = plusHilight.transform;
 			plusParticlesTemp.localPosition = new Vector3( 0, 0,0);
 			
-			StartCoroutine( DestroyPlusParticles() );
+			StartCoroutine( DestroyPlusParticles( plusParticlesTemp ) );
 		}
 		
 		flashIntervalCounter += Time.deltaTime;
 	}
 	
 	/// <summary>
-	/// Destroys whatever plusParticlesTemp holds after two seconds; with a flashInterval under 2
-	/// the field is overwritten first, so the earlier burst is never destroyed and the newer one is
-	/// destroyed twice.
+	/// Destroys the given burst after two seconds, so each burst goes even when a new one spawns
+	/// first (a flashInterval under 2).
 	/// </summary>
-	private IEnumerator DestroyPlusParticles()
+	private IEnumerator DestroyPlusParticles( Transform particles )
 	{
 		yield return new WaitForSeconds( 2f );
-		GameObject.Destroy(plusParticlesTemp.gameObject);
+		GameObject.Destroy(particles.gameObject);
 	}
 	
 	/// <summary>

@@ -46,6 +46,24 @@ public class DebriefTests : GameTest
 	}
 
 	[Fact]
+	public void ARowBelowThirtyFourPointsStillCountsUpToItsValue()
+	{
+		int camoBonus = GameSettings.camoCommandPointsBonusValue;
+		try
+		{
+			StartLevel(1, "60 570");
+			Run("set GameSettings.camoCommandPointsBonusValue 20", "set LevelStatics.isMissionPlayedSuccessfully true",
+				"set LevelStatics.successfulPrimaryMissionCount 1", "spawn Debrief", "wait 10");
+			Assert.Equal("20", Text("Debrief(Clone)/FG/CamoBonusScoreText"));
+			Assert.Equal("1 520", Text("Debrief(Clone)/FG/MissionTotalScoreText"));
+		}
+		finally
+		{
+			GameSettings.camoCommandPointsBonusValue = camoBonus;
+		}
+	}
+
+	[Fact]
 	public void ResurrectTakesMedalsOrOffersTheMedalsPage()
 	{
 		StartLevel(1, "60 570");
