@@ -527,7 +527,7 @@ public class InGameMenuNew : MonoBehaviour
 			{
 				StopBazookaAnimation();
 				
-				BootCamp bootCamp = GameObject.FindGameObjectWithTag ("LevelEnd").transform.GetComponent<BootCamp> () as BootCamp;
+				BootCamp bootCamp = GameObject.FindGameObjectWithTag ("LevelEnd").transform.GetComponent<BootCamp> ();
 				if(bootCamp.GetTutorialTask() == BootCamp.TutorialTasks.BuyBazookas)
 				{
 					StartBuyAnimation();
@@ -784,7 +784,7 @@ public class InGameMenuNew : MonoBehaviour
 		{
 			for(int i=0; i<soldiers.Length; i++)
 			{
-				CharacterBase character = soldiers[i].transform.GetComponent<CharacterBase>() as CharacterBase;
+				CharacterBase character = soldiers[i].transform.GetComponent<CharacterBase>();
 				character.isMoving = false;
 			}
 		}
@@ -870,7 +870,7 @@ public class InGameMenuNew : MonoBehaviour
 			// bought in one purchase.
 			if(!isBootCampNextTaskDone && isBootCampLevel)
 			{
-				BootCamp bootCamp = GameObject.FindGameObjectWithTag ("LevelEnd").transform.GetComponent<BootCamp> () as BootCamp;
+				BootCamp bootCamp = GameObject.FindGameObjectWithTag ("LevelEnd").transform.GetComponent<BootCamp> ();
 				
 				if(bootCamp != null && bootCamp.GetTutorialTask() == BootCamp.TutorialTasks.BuyBazookas)
 				{
