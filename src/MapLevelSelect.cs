@@ -16,9 +16,6 @@ public class MapLevelSelect: MonoBehaviour {
 		if (Pointer.IsClicked()) {
 			Vector2 touchPoint = Pointer.Position(0);
 
-			Vector3 touchCoord;
-			touchCoord = new Vector3();
-
 			// Only colliders on the "Animal" layer can be picked, up to 1000 units from the
 			// camera.
 			int mask = 1 << LayerMask.NameToLayer("Animal");
@@ -30,9 +27,9 @@ public class MapLevelSelect: MonoBehaviour {
 			if (hit.transform != null) {
 				// Skips the first five characters of the marker's name; the rest must be digits,
 				// or int.Parse throws and the tap is lost.
-				var name = hit.transform.name.Substring(5);
-				var num = int.Parse(name);
-				mapLogic.SetCurrentMission(num);
+				var levelDigits = hit.transform.name.Substring(5);
+				var levelNumber = int.Parse(levelDigits);
+				mapLogic.SetCurrentMission(levelNumber);
 			}
 		}
 	}
