@@ -824,11 +824,11 @@ public class RealMoneyMenuNew : MonoBehaviour
 	
 	private void CheckForBoughtIcon(ItemBase.ItemName itemToCheck)
 	{
-		bool sholdBougth = ShopInventory.IsItemBought(itemToCheck);
+		bool isBought = ShopInventory.IsItemBought(itemToCheck);
 		if(firstItem == itemToCheck)
 		{
-			firstBlockPurchased.renderer.enabled = sholdBougth;
-			if(sholdBougth)
+			firstBlockPurchased.renderer.enabled = isBought;
+			if(isBought)
 			{
 				this.firstBlockGetIt.GetComponent<SpriteText>().Color = disableColor;
 				this.firstBlockGetIt.parent.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
@@ -837,8 +837,8 @@ public class RealMoneyMenuNew : MonoBehaviour
 		
 		if(secondItem == itemToCheck)
 		{
-			secondBlockPurchased.renderer.enabled = sholdBougth;
-			if(sholdBougth)
+			secondBlockPurchased.renderer.enabled = isBought;
+			if(isBought)
 			{
 				this.secondBlockGetIt.GetComponent<SpriteText>().Color = disableColor;
 				this.secondBlockGetIt.parent.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
@@ -849,8 +849,8 @@ public class RealMoneyMenuNew : MonoBehaviour
 		{
 			case ItemBase.ItemName.CPx2:
 			{
-				cpDoublePurchasedSpecialsPage.renderer.enabled = sholdBougth;
-				if(sholdBougth)
+				cpDoublePurchasedSpecialsPage.renderer.enabled = isBought;
+				if(isBought)
 				{
 					this.cpDoublePurchasedSpecialsPage.parent.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
 				}
@@ -858,8 +858,8 @@ public class RealMoneyMenuNew : MonoBehaviour
 			}
 			case ItemBase.ItemName.XPx2:
 			{
-				xpDoublePurchasedSpecialsPage.renderer.enabled = sholdBougth;
-				if(sholdBougth)
+				xpDoublePurchasedSpecialsPage.renderer.enabled = isBought;
+				if(isBought)
 				{
 					this.xpDoublePurchasedSpecialsPage.parent.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
 				}
@@ -867,8 +867,8 @@ public class RealMoneyMenuNew : MonoBehaviour
 			}
 			case ItemBase.ItemName.UnlockSpecialists:
 			{
-				specialistPurchasedSpecialsPage.renderer.enabled = sholdBougth;
-				if(sholdBougth)
+				specialistPurchasedSpecialsPage.renderer.enabled = isBought;
+				if(isBought)
 				{
 					this.specialistPurchasedSpecialsPage.parent.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
 				}
@@ -876,8 +876,8 @@ public class RealMoneyMenuNew : MonoBehaviour
 			}
 			case ItemBase.ItemName.ZombieUnlock:
 			{
-				zombieUnlockPurchasedSpecialsPage.renderer.enabled = sholdBougth;
-				if(sholdBougth)
+				zombieUnlockPurchasedSpecialsPage.renderer.enabled = isBought;
+				if(isBought)
 				{
 					this.zombieUnlockPurchasedSpecialsPage.parent.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
 				}
@@ -885,8 +885,8 @@ public class RealMoneyMenuNew : MonoBehaviour
 			}
 			case ItemBase.ItemName.RemoveAds:
 			{
-				removeAdsPurchasedSpecialsPage.renderer.enabled = sholdBougth;
-				if(sholdBougth)
+				removeAdsPurchasedSpecialsPage.renderer.enabled = isBought;
+				if(isBought)
 				{
 					this.removeAdsPurchasedSpecialsPage.parent.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
 				}
@@ -919,20 +919,20 @@ public class RealMoneyMenuNew : MonoBehaviour
 
 	private void UpdateCPandMedalsOfInGameMenus()
 	{
-		GameObject g = GameObject.FindGameObjectWithTag("InGameButtons");
-		if(g != null)
+		GameObject inGameButtons = GameObject.FindGameObjectWithTag("InGameButtons");
+		if(inGameButtons != null)
 		{
-			InGameMapMenu iGmm = g.GetComponentInChildren<InGameMapMenu>();
-			if(iGmm != null)
+			InGameMapMenu inGameMapMenu = inGameButtons.GetComponentInChildren<InGameMapMenu>();
+			if(inGameMapMenu != null)
 			{
-				iGmm.UpdateCPamount();
-				iGmm.UpdateMedalamount();
+				inGameMapMenu.UpdateCPamount();
+				inGameMapMenu.UpdateMedalamount();
 			}
-			InGameMenuNew iGm = g.GetComponentInChildren<InGameMenuNew>();
-			if(iGm != null)
+			InGameMenuNew inGameMenu = inGameButtons.GetComponentInChildren<InGameMenuNew>();
+			if(inGameMenu != null)
 			{
-				iGm.UpdateCPamount();
-				iGm.UpdateMedalamount();
+				inGameMenu.UpdateCPamount();
+				inGameMenu.UpdateMedalamount();
 			}
 		}
 	}
