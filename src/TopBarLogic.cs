@@ -218,17 +218,17 @@ public class TopBarLogic : MonoBehaviour
 		// drops the reference.
 		if( realMoneyMenu == null) 
 		{ 	
-			string prefabOne = "RealMoney/RealMoneyMenuNew";
+			string prefabPath = "RealMoney/RealMoneyMenuNew";
 			
 			// Low-end devices load a separate prefab whose path ends in "Low".
 			if (GameSettings.IsLowiPhoneGeneration()) 
 			{
-				prefabOne = prefabOne + "Low";
+				prefabPath = prefabPath + "Low";
 			}
 			
-			GameObject instantiateRealMoneyMenu = Instantiate( Resources.Load(prefabOne, typeof(GameObject)),
+			GameObject realMoneyMenuObject = Instantiate( Resources.Load(prefabPath, typeof(GameObject)),
 						 new Vector3( 0, 0, 30 ), Quaternion.identity ) as GameObject;	
-			realMoneyMenu = instantiateRealMoneyMenu.GetComponent< RealMoneyMenuNew >();	 
+			realMoneyMenu = realMoneyMenuObject.GetComponent< RealMoneyMenuNew >();	 
 		} 
 		else   
 		{   
@@ -249,7 +249,7 @@ public class TopBarLogic : MonoBehaviour
 	{
 		// The previous state decides whether the target screen needs rebuilding; returning from
 		// options reuses what is already shown.
-		TopBarState tCurrentState = currentState;
+		TopBarState previousState = currentState;
 		
 		currentState = newState;
 		
@@ -262,15 +262,15 @@ public class TopBarLogic : MonoBehaviour
 			
 			case TopBarState.MapScreen: 
 				Debug.Log("Menu changed to" + TopBarState.MapScreen.ToString());
-				if( tCurrentState != TopBarState.Options )
+				if( previousState != TopBarState.Options )
 				{
 					mapScreenLogic.ShowMap( false );
 				}
 				break;
 				
 			case TopBarState.SquadScreen:
-				Debug.Log("Menu changed to" + TopBarState.SquadScreen.ToString() + " - " + tCurrentState);
-				if( tCurrentState != TopBarState.Options )
+				Debug.Log("Menu changed to" + TopBarState.SquadScreen.ToString() + " - " + previousState);
+				if( previousState != TopBarState.Options )
 				{
 					mainScreenLogic.Hide2DObjects();
 					squadLogic.ReInitSquadMenuData();
