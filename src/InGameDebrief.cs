@@ -918,7 +918,7 @@ public class InGameDebrief : MonoBehaviour
 
 		// Remove the kia from sight.
 		Transform kiaIcon = soldierBar.Find("KIAicon");
-		Transform repButton = soldierBar.Find("ButtonResurrect");
+		Transform resurrectButton = soldierBar.Find("ButtonResurrect");
 		if (kiaIcon != null)
 		{
 			// The KIA icon grows to three times its size while fading out, after a 0.3 s delay
@@ -930,10 +930,10 @@ public class InGameDebrief : MonoBehaviour
 														"time", 0.7f,
 														"delay", 0.3f));
 		}
-		if (repButton != null)
+		if (resurrectButton != null)
 		{
-			repButton.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
-			FadeSprite.Do(repButton.GetComponent<UIActionBtn>(), EZAnimation.ANIM_MODE.FromTo, Color.white, Color.clear, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.ExpoEaseIn), 0.7f, 0.3f, null, null);
+			resurrectButton.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
+			FadeSprite.Do(resurrectButton.GetComponent<UIActionBtn>(), EZAnimation.ANIM_MODE.FromTo, Color.white, Color.clear, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.ExpoEaseIn), 0.7f, 0.3f, null, null);
 		}
 
 		StartCoroutine("PlayResurrectSound");

@@ -95,10 +95,10 @@ public class InGameMenuNew : MonoBehaviour
 			paraHandle = features.GetComponent<Paratroopers>();
 			airsHandle = features.GetComponent<Airsupport>();
 		}
-		GameObject go = GameObject.FindGameObjectWithTag("LevelEnd");
-		if (go != null)
+		GameObject levelEnd = GameObject.FindGameObjectWithTag("LevelEnd");
+		if (levelEnd != null)
 		{
-			levelEndCheck = go.GetComponent<LevelEndCheck>();
+			levelEndCheck = levelEnd.GetComponent<LevelEndCheck>();
 		}
 
 		LocalizeAndStyleText();
@@ -635,8 +635,8 @@ public class InGameMenuNew : MonoBehaviour
 		bool needToRemoveSoldiersFromCalling = false;
 		
 		GameObject soldierObject = GameObject.FindGameObjectWithTag ("Soldier");
-		int currentProduct = 0;
-		// currentProduct becomes 1 when the cart holds any item other than paratroopers or intel.
+		int firstParatrooperFactor = 0;
+		// firstParatrooperFactor becomes 1 when the cart holds any item other than paratroopers or intel.
 		// The inner break only leaves the loop over units; the outer loop keeps scanning.
 		foreach(KeyValuePair<ItemBase.ItemName,int> entry in shoppingCart)
 		{
@@ -644,7 +644,7 @@ public class InGameMenuNew : MonoBehaviour
 			{
 				if(entry.Key != ItemBase.ItemName.Paratrooper && entry.Key != ItemBase.ItemName.Intelpack)
 				{
-					currentProduct = 1;
+					firstParatrooperFactor = 1;
 					break;
 				}
 			}
@@ -724,7 +724,7 @@ public class InGameMenuNew : MonoBehaviour
 						// Each paratrooper gets a different vertical factor so they do not
 						// overlap. With two paratroopers and a grenade in the cart the factors are
 						// 1 and 2; with paratroopers only they are 0 and 1.
-						if(BuyParatrooper(currentProduct+i))
+						if(BuyParatrooper(firstParatrooperFactor+i))
 						{
 							playFlybySound = true;
 						}
