@@ -289,8 +289,7 @@ public static class AchievementAgent
 
   private static string GetAchievementRelatedStringID(AchievementType achievement)
   {
-    int i = (int)achievement;
-    return achievementStringID[i];
+    return achievementStringID[(int)achievement];
   }
 
 
@@ -413,16 +412,14 @@ public static class AchievementAgent
 
   private static void AddAchievementToQueue(AchievementType achievement)
   {
-    int i = (int)achievement;
-    achievementQueue[i] = AchievementSituation.INQUEUE;
+    achievementQueue[(int)achievement] = AchievementSituation.INQUEUE;
   }
 
   private static bool IsAlreadySubmitted(AchievementType achievement)
   {
-    int i = (int)achievement;
     // Both INQUEUE and DONE count as submitted, so a queued unlock is sent again only through
     // HandleAchievementsInQueue.
-    if (achievementQueue[i] == AchievementSituation.LOCKED)
+    if (achievementQueue[(int)achievement] == AchievementSituation.LOCKED)
     {
       return false;
     }
